@@ -1,4 +1,5 @@
 using System.Data;
+using System.Data.SqlClient;
 using System.Net.Sockets;
 using Xunit;
 
@@ -51,11 +52,13 @@ public class SqlHelperTests
     }
 
     [Fact]
-    public void FailuresGiveZeroAndAnEmptyTable()
+    public void FailuresThrowAndReleaseTheirConnection()
     {
         SqlHelper sql = new SqlHelper();
-        Assert.Equal(0, sql.ExecuteNonQuery("DELETE FROM missing"));
-        DataTable dt = sql.GetRecordByCount("SELECT * FROM missing");
-        Assert.Equal(0, dt.Columns.Count + dt.Rows.Count);
+        for (int i = 0; i < 150; i++)
+        {
+            Assert.Throws<SqlException>(() => sql.ExecuteNonQuery("DELETE FROM missing"));
+            Assert.Throws<SqlException>(() => sql.GetRecordByCount("SELECT * FROM missing"));
+        }
     }
 }

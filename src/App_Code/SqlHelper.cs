@@ -29,7 +29,8 @@ public class SqlHelper
         }
         catch (System.Exception)
         {
-
+            conn.Dispose();
+            throw;
         }
         return dt;
     }
@@ -49,7 +50,8 @@ public class SqlHelper
         }
         catch (System.Exception)
         {
-            return 0;
+            conn.Dispose();
+            throw;
         }
     }
 }
