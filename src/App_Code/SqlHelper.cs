@@ -14,7 +14,7 @@ public class SqlHelper
     public DataTable GetRecordByCount(string strSql)
     {
         SqlConnection conn = new SqlConnection(strConn);
-        DataTable dt = new DataTable();
+        DataTable dt;
         try
         {
             conn.Open();
